@@ -1,0 +1,7 @@
+public enum ScreenCorner
+{
+   BottomRight,
+   TopRight,
+   TopLeft,
+   BottomLeft
+}
