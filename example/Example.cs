@@ -10,6 +10,12 @@ public class Example
    [STAThread]
    public static void Main(string[] args)
    {
+      if ((args.Length == 1) && (args[0] == "--about"))
+      {
+         Application.Run(new DPFAboutForm());
+         return;
+      }
+
       string corner = null;
       List<string> pictures = new List<string>();
       for (int i = 0; i < args.Length; i++)
@@ -25,7 +31,7 @@ public class Example
       }
       if (pictures.Count == 0)
       {
-         Console.WriteLine("usage: Example.exe [--corner BottomRight|TopRight|TopLeft|BottomLeft] picture...");
+         Console.WriteLine("usage: Example.exe [--corner BottomRight|TopRight|TopLeft|BottomLeft] picture... | --about");
          return;
       }
 
