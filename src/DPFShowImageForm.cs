@@ -439,6 +439,7 @@ public class DPFShowImageForm : Form
          else
          {
             fadeInTimer.Interval = value;
+            pendingFadeInInterval = value;
          }
       }
    }
@@ -465,6 +466,7 @@ public class DPFShowImageForm : Form
          else
          {
             fadeOutTimer.Interval = value;
+            pendingFadeOutInterval = value;
          }
       }
    }

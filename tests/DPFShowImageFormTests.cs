@@ -153,6 +153,24 @@ public class DPFShowImageFormTests : IDisposable
    }
 
    [Fact]
+   public void IntervalSetOnAStoppedTimerIsKeptAndOneSetOnARunningTimerIsAppliedAtTheOtherTick()
+   {
+      ShowPicture(100, 100, Color.Blue);
+      frame.SetFadeInInterval(100);
+      frame.SetFadeOutInterval(100);
+      Assert.Equal(100, frame.GetFadeInInterval());
+      Assert.Equal(100, frame.GetFadeOutInterval());
+      frame.HideImage();
+      frame.SetFadeOutInterval(50);
+      Assert.Equal(2, frame.GetFadeOutDuration());
+      Assert.True(Pump(() => frame.Opacity <= 0, 5000));
+      Assert.Equal(4.0, frame.GetFadeDuration(), 6);
+
+      ShowPicture(100, 100, Color.Blue);
+      Assert.Equal(3.0, frame.GetFadeDuration(), 6);
+   }
+
+   [Fact]
    public void ClosingStopsTheFades()
    {
       using (Bitmap bitmap = new Bitmap(100, 100))
