@@ -40,13 +40,13 @@ public class DPFShowImageFormTests : IDisposable
       Cursor.Position = frame.Bounds.Contains(bounds.Location) ? new Point(bounds.Right - 1, bounds.Bottom - 1) : bounds.Location;
    }
 
-   private void ShowPicture(int width, int height, Color color)
+   private void ShowPicture(int width, int height)
    {
       using (Bitmap bitmap = new Bitmap(width, height))
       {
          using (Graphics graphics = Graphics.FromImage(bitmap))
          {
-            graphics.Clear(color);
+            graphics.Clear(Color.Blue);
          }
          frame.ShowImage(bitmap, "", TrialKey);
       }
@@ -57,18 +57,18 @@ public class DPFShowImageFormTests : IDisposable
    public void ShowScalesToFitKeepingRatioAndFadesIn()
    {
       Assert.False(frame.HasImage());
-      ShowPicture(600, 400, Color.Blue);
+      ShowPicture(600, 400);
       Assert.True(frame.HasImage());
       Assert.Equal(new Size(300, 200), frame.Size);
 
-      ShowPicture(100, 50, Color.Blue);
+      ShowPicture(100, 50);
       Assert.Equal(new Size(100, 50), frame.Size);
    }
 
    [Fact]
    public void TrialMarkIsDrawnInRedWhenTheFrameMoves()
    {
-      ShowPicture(300, 300, Color.Blue);
+      ShowPicture(300, 300);
       frame.SetCorner(ScreenCorner.TopLeft);
       using (Bitmap shot = new Bitmap(300, 300))
       {
@@ -94,7 +94,7 @@ public class DPFShowImageFormTests : IDisposable
    [Fact]
    public void HideFadesOutAndStays()
    {
-      ShowPicture(100, 100, Color.Blue);
+      ShowPicture(100, 100);
       frame.HideImage();
       Assert.True(Pump(() => frame.Opacity <= 0, 3000));
       Pump(() => false, 300);
@@ -104,7 +104,7 @@ public class DPFShowImageFormTests : IDisposable
    [Fact]
    public void CursorOverTheFrameFadesItOutAndAwayFadesItIn()
    {
-      ShowPicture(200, 200, Color.Blue);
+      ShowPicture(200, 200);
       Rectangle bounds = frame.Bounds;
       Cursor.Position = new Point(bounds.X + (bounds.Width / 2), bounds.Y + (bounds.Height / 2));
       Assert.True(Pump(() => frame.Opacity <= 0, 3000));
@@ -115,7 +115,7 @@ public class DPFShowImageFormTests : IDisposable
    [Fact]
    public void CornersFollowTheWorkingArea()
    {
-      ShowPicture(200, 100, Color.Blue);
+      ShowPicture(200, 100);
       Rectangle area = Screen.PrimaryScreen.WorkingArea;
       frame.SetCorner(ScreenCorner.TopLeft);
       Pump(() => false, 200);
@@ -135,7 +135,7 @@ public class DPFShowImageFormTests : IDisposable
    [Fact]
    public void MaximumSizeRescalesThePictureShown()
    {
-      ShowPicture(400, 200, Color.Blue);
+      ShowPicture(400, 200);
       frame.SetMaximumImageSize(new Size(100, 100));
       Pump(() => false, 200);
       Assert.Equal(new Size(100, 50), frame.Size);
@@ -155,7 +155,7 @@ public class DPFShowImageFormTests : IDisposable
    [Fact]
    public void IntervalSetOnAStoppedTimerIsKeptAndOneSetOnARunningTimerIsAppliedAtTheOtherTick()
    {
-      ShowPicture(100, 100, Color.Blue);
+      ShowPicture(100, 100);
       frame.SetFadeInInterval(100);
       frame.SetFadeOutInterval(100);
       Assert.Equal(100, frame.GetFadeInInterval());
@@ -166,7 +166,7 @@ public class DPFShowImageFormTests : IDisposable
       Assert.True(Pump(() => frame.Opacity <= 0, 5000));
       Assert.Equal(4.0, frame.GetFadeDuration(), 6);
 
-      ShowPicture(100, 100, Color.Blue);
+      ShowPicture(100, 100);
       Assert.Equal(3.0, frame.GetFadeDuration(), 6);
    }
 
