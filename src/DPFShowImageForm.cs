@@ -126,13 +126,13 @@ public class DPFShowImageForm : Form
          return originalSize;
       }
       double ratio = Convert.ToDouble(bitmap.Width) / Convert.ToDouble(bitmap.Height);
-      if (ratio >= 1)
+      if (ratio >= (Convert.ToDouble(MaximumSize.Width) / Convert.ToDouble(MaximumSize.Height)))
       {
-         size = new Size(MaximumSize.Width, Convert.ToInt32(((double)MaximumSize.Height) / ratio));
+         size = new Size(MaximumSize.Width, Convert.ToInt32(((double)MaximumSize.Width) / ratio));
       }
       else
       {
-         size = new Size(Convert.ToInt32(((double)MaximumSize.Width) * ratio), MaximumSize.Height);
+         size = new Size(Convert.ToInt32(((double)MaximumSize.Height) * ratio), MaximumSize.Height);
       }
 
       return size;
@@ -145,6 +145,10 @@ public class DPFShowImageForm : Form
       hiding = false;
 
       Bitmap copy = new Bitmap(bitmap);
+      if (image != null)
+      {
+         image.Dispose();
+      }
       image = copy;
 
       Opacity = 0;
@@ -281,19 +285,19 @@ public class DPFShowImageForm : Form
       switch (corner)
       {
          case (ScreenCorner.BottomRight):
-            Point bottomRight = new Point((workingArea.Width + (screen.Bounds.X - formSize.Width)), (workingArea.Height + (screen.Bounds.Y - formSize.Height)));
+            Point bottomRight = new Point((workingArea.Width + (workingArea.X - formSize.Width)), (workingArea.Height + (workingArea.Y - formSize.Height)));
             Location = bottomRight;
             break;
          case (ScreenCorner.TopRight):
-            Point topRight = new Point((workingArea.Width + (screen.Bounds.X - formSize.Width)), screen.Bounds.Y);
+            Point topRight = new Point((workingArea.Width + (workingArea.X - formSize.Width)), workingArea.Y);
             Location = topRight;
             break;
          case (ScreenCorner.TopLeft):
-            Point topLeft = new Point(screen.Bounds.X, screen.Bounds.Y);
+            Point topLeft = new Point(workingArea.X, workingArea.Y);
             Location = topLeft;
             break;
          case (ScreenCorner.BottomLeft):
-            Point bottomLeft = new Point(screen.Bounds.X, (workingArea.Height + (screen.Bounds.Y - formSize.Height)));
+            Point bottomLeft = new Point(workingArea.X, (workingArea.Height + (workingArea.Y - formSize.Height)));
             Location = bottomLeft;
             break;
       }
@@ -350,6 +354,7 @@ public class DPFShowImageForm : Form
       {
          hiding = true;
          fadeInTimer.Stop();
+         hoverTimer.Stop();
          fadeOutTimer.Start();
       }
       return;
@@ -430,7 +435,7 @@ public class DPFShowImageForm : Form
 
    public void SetFadeInInterval(int value)
    {
-      if (fadeInTimer.Interval != value)
+      if ((fadeInTimer.Interval != value) | (pendingFadeInInterval != value))
       {
          if (fadeInTimer.Enabled)
          {
@@ -457,7 +462,7 @@ public class DPFShowImageForm : Form
 
    public void SetFadeOutInterval(int value)
    {
-      if (fadeOutTimer.Interval != value)
+      if ((fadeOutTimer.Interval != value) | (pendingFadeOutInterval != value))
       {
          if (fadeOutTimer.Enabled)
          {
@@ -482,7 +487,7 @@ public class DPFShowImageForm : Form
 
    public void SetFadeInStep(double value)
    {
-      if (fadeInStep != value)
+      if ((fadeInStep != value) | (pendingFadeInStep != value))
       {
          if (!fadeInTimer.Enabled)
          {
@@ -503,7 +508,7 @@ public class DPFShowImageForm : Form
 
    public void SetFadeOutStep(double value)
    {
-      if (fadeOutStep != value)
+      if ((fadeOutStep != value) | (pendingFadeOutStep != value))
       {
          if (!fadeOutTimer.Enabled)
          {

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -60,9 +61,11 @@ public class DPFShowImageFormTests : IDisposable
       ShowPicture(600, 400);
       Assert.True(frame.HasImage());
       Assert.Equal(new Size(300, 200), frame.Size);
+      Bitmap first = (Bitmap)typeof(DPFShowImageForm).GetField("image", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame);
 
       ShowPicture(100, 50);
       Assert.Equal(new Size(100, 50), frame.Size);
+      Assert.Throws<ArgumentException>(() => first.Width);
    }
 
    [Fact]
@@ -98,6 +101,13 @@ public class DPFShowImageFormTests : IDisposable
       frame.HideImage();
       Assert.True(Pump(() => frame.Opacity <= 0, 3000));
       Pump(() => false, 300);
+      Assert.Equal(0, frame.Opacity);
+
+      Rectangle bounds = frame.Bounds;
+      Cursor.Position = new Point(bounds.X + (bounds.Width / 2), bounds.Y + (bounds.Height / 2));
+      Pump(() => false, 1000);
+      MoveCursorAway();
+      Pump(() => false, 1000);
       Assert.Equal(0, frame.Opacity);
    }
 
@@ -139,6 +149,9 @@ public class DPFShowImageFormTests : IDisposable
       frame.SetMaximumImageSize(new Size(100, 100));
       Pump(() => false, 200);
       Assert.Equal(new Size(100, 50), frame.Size);
+      frame.SetMaximumImageSize(new Size(200, 150));
+      Pump(() => false, 200);
+      Assert.Equal(new Size(200, 100), frame.Size);
    }
 
    [Fact]
@@ -153,7 +166,7 @@ public class DPFShowImageFormTests : IDisposable
    }
 
    [Fact]
-   public void IntervalSetOnAStoppedTimerIsKeptAndOneSetOnARunningTimerIsAppliedAtTheOtherTick()
+   public void IntervalsAndStepsSetOnAStoppedTimerAreKeptAndOnesSetOnARunningTimerAreAppliedAtTheOtherTick()
    {
       ShowPicture(100, 100);
       frame.SetFadeInInterval(100);
@@ -168,6 +181,15 @@ public class DPFShowImageFormTests : IDisposable
 
       ShowPicture(100, 100);
       Assert.Equal(3.0, frame.GetFadeDuration(), 6);
+
+      frame.HideImage();
+      frame.SetFadeOutInterval(100);
+      frame.SetFadeOutStep(0.1);
+      Assert.True(Pump(() => frame.Opacity <= 0, 5000));
+      frame.SetFadeOutInterval(50);
+      frame.SetFadeOutStep(0.05);
+      Assert.Equal(50, frame.GetFadeOutInterval());
+      Assert.Equal(0.05, frame.GetFadeOutStep());
    }
 
    [Fact]
