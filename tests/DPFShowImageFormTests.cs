@@ -41,6 +41,12 @@ public class DPFShowImageFormTests : IDisposable
       Cursor.Position = frame.Bounds.Contains(bounds.Location) ? new Point(bounds.Right - 1, bounds.Bottom - 1) : bounds.Location;
    }
 
+   private void MoveCursorOver()
+   {
+      Rectangle bounds = frame.Bounds;
+      Cursor.Position = new Point(bounds.X + (bounds.Width / 2), bounds.Y + (bounds.Height / 2));
+   }
+
    private void ShowPicture(int width, int height)
    {
       using (Bitmap bitmap = new Bitmap(width, height))
@@ -103,8 +109,7 @@ public class DPFShowImageFormTests : IDisposable
       Pump(() => false, 300);
       Assert.Equal(0, frame.Opacity);
 
-      Rectangle bounds = frame.Bounds;
-      Cursor.Position = new Point(bounds.X + (bounds.Width / 2), bounds.Y + (bounds.Height / 2));
+      MoveCursorOver();
       Pump(() => false, 1000);
       MoveCursorAway();
       Pump(() => false, 1000);
@@ -115,8 +120,7 @@ public class DPFShowImageFormTests : IDisposable
    public void CursorOverTheFrameFadesItOutAndAwayFadesItIn()
    {
       ShowPicture(200, 200);
-      Rectangle bounds = frame.Bounds;
-      Cursor.Position = new Point(bounds.X + (bounds.Width / 2), bounds.Y + (bounds.Height / 2));
+      MoveCursorOver();
       Assert.True(Pump(() => frame.Opacity <= 0, 3000));
       MoveCursorAway();
       Assert.True(Pump(() => frame.Opacity >= 1, 3000));
