@@ -35,10 +35,9 @@ public class DPFAboutForm : Form
    // Methods
    private void DisposeResources()
    {
-      Container container = components;
-      if (((container == null) ? false : true))
+      if (components != null)
       {
-         container.Dispose();
+         components.Dispose();
       }
 
       return;

@@ -54,14 +54,13 @@ public class DPFShowImageForm : Form
    // Methods
    private void DisposeResources()
    {
-      IContainer container = components;
-      if (((container == null) ? false : true))
+      if (components != null)
       {
          components.Dispose();
       }
 
       IDisposable disposableScreen = screen as IDisposable;
-      if (((disposableScreen == null) ? false : true))
+      if (disposableScreen != null)
       {
          disposableScreen.Dispose();
       }
@@ -192,10 +191,9 @@ public class DPFShowImageForm : Form
 
    private void Form_FormClosed(object sender, FormClosedEventArgs e)
    {
-      IDisposable disposableImage = image;
-      if (((disposableImage == null) ? false : true))
+      if (image != null)
       {
-         disposableImage.Dispose();
+         image.Dispose();
       }
       return;
    }
