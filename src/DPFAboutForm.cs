@@ -52,10 +52,9 @@ public class DPFAboutForm : Form
       productLabel = new Label();
       this.versionLabel = new Label();
       this.dpfLinkLabel = new LinkLabel();
-      PictureBox logo = new PictureBox();
+      logoPictureBox = new PictureBox();
 
-      logoPictureBox = logo;
-      ((ISupportInitialize)logo).BeginInit();
+      ((ISupportInitialize)logoPictureBox).BeginInit();
       this.SuspendLayout();
 
       // 
@@ -88,8 +87,7 @@ public class DPFAboutForm : Form
       // 
       productLabel.AutoSize = true;
       productLabel.Font = new Font("Microsoft Sans Serif", 22f);
-      Color textColor = SystemColors.ControlText;
-      productLabel.ForeColor = textColor;
+      productLabel.ForeColor = SystemColors.ControlText;
       productLabel.Location = new Point(226, 7);
       productLabel.Name = "productLabel";
       productLabel.Size = new Size(324, 36);

@@ -70,10 +70,9 @@ public class DPFShowImageForm : Form
 
    private void InitializeComponent()
    {
-      Container container = new Container();
-      components = container;
+      components = new Container();
 
-      fadeInTimer = new System.Windows.Forms.Timer(container);
+      fadeInTimer = new System.Windows.Forms.Timer(components);
       fadeOutTimer = new System.Windows.Forms.Timer(components);
       hoverTimer = new System.Windows.Forms.Timer(components);
       this.SuspendLayout();
@@ -99,8 +98,7 @@ public class DPFShowImageForm : Form
       ShowInTaskbar = false;
       Text = "DPFShowImageForm";
       TopMost = true;
-      Color transparentColor = SystemColors.Control;
-      TransparencyKey = transparentColor;
+      TransparencyKey = SystemColors.Control;
 
       FormClosed += new FormClosedEventHandler(this.Form_FormClosed);
       Paint += new PaintEventHandler(this.Form_Paint);
@@ -116,13 +114,11 @@ public class DPFShowImageForm : Form
 
       if (bitmap == null)
       {
-         Size emptySize = new Size(0, 0);
-         return emptySize;
+         return new Size(0, 0);
       }
       if ((bitmap.Width < MaximumSize.Width) && (bitmap.Height < MaximumSize.Height))
       {
-         Size originalSize = new Size(bitmap.Width, bitmap.Height);
-         return originalSize;
+         return new Size(bitmap.Width, bitmap.Height);
       }
       double ratio = Convert.ToDouble(bitmap.Width) / Convert.ToDouble(bitmap.Height);
       if (ratio >= (Convert.ToDouble(MaximumSize.Width) / Convert.ToDouble(MaximumSize.Height)))
@@ -161,13 +157,11 @@ public class DPFShowImageForm : Form
    {
       if (image != null)
       {
-         Size scaledSize = this.GetScaledSize(image);
-         Size = scaledSize;
+         Size = this.GetScaledSize(image);
 
          Graphics graphics = e.Graphics;
          graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
-         Rectangle clientRect = this.ClientRectangle;
-         graphics.DrawImage(image, clientRect);
+         graphics.DrawImage(image, this.ClientRectangle);
       }
       return;
    }
@@ -209,7 +203,6 @@ public class DPFShowImageForm : Form
       {
          this.fadeOutStep = this.pendingFadeOutStep;
       }
-      Cursor cursor = Cursor.Current;
       Point cursorPosition = Cursor.Position;
       Rectangle bounds = this.Bounds;
       if (bounds.Contains(cursorPosition))
@@ -254,7 +247,6 @@ public class DPFShowImageForm : Form
       }
       else
       {
-         Cursor cursor = Cursor.Current;
          Point cursorPosition = Cursor.Position;
          Rectangle bounds = this.Bounds;
          if (!bounds.Contains(cursorPosition))
@@ -360,7 +352,6 @@ public class DPFShowImageForm : Form
 
    private void HoverTimer_Tick(object sender, System.EventArgs e)
    {
-      Cursor cursor = Cursor.Current;
       Point cursorPosition = Cursor.Position;
       Rectangle bounds = this.Bounds;
       if (bounds.Contains(cursorPosition))
@@ -399,8 +390,7 @@ public class DPFShowImageForm : Form
       MaximumSize = value;
 
       Visible = false;
-      Size scaledSize = this.GetScaledSize(image);
-      Size = scaledSize;
+      Size = this.GetScaledSize(image);
 
       Visible = true;
       return;
@@ -425,8 +415,7 @@ public class DPFShowImageForm : Form
       int interval = pendingFadeInInterval;
       if (fadeInTimer.Interval == interval)
       {
-         int currentInterval = fadeInTimer.Interval;
-         return currentInterval;
+         return fadeInTimer.Interval;
       }
       return interval;
    }
@@ -452,8 +441,7 @@ public class DPFShowImageForm : Form
       int interval = pendingFadeOutInterval;
       if (fadeOutTimer.Interval == interval)
       {
-         int currentInterval = fadeOutTimer.Interval;
-         return currentInterval;
+         return fadeOutTimer.Interval;
       }
       return interval;
    }
