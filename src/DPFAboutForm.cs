@@ -14,7 +14,7 @@ public class DPFAboutForm : Form
    private PictureBox logoPictureBox = null;
    private Container components = null;
 
-   // .ctors
+   // Constructors
    public DPFAboutForm()
       : base()
    {

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.ComponentModel;
 using System.Windows.Forms;
-using System.Data;
 using System.Text;
 
 public class DPFShowImageForm : Form
@@ -29,7 +28,7 @@ public class DPFShowImageForm : Form
    private Timer hoverTimer = null;
    private IContainer components = null;
 
-   // .ctors
+   // Constructors
    public DPFShowImageForm()
       : base()
    {
@@ -123,11 +122,11 @@ public class DPFShowImageForm : Form
       double ratio = Convert.ToDouble(bitmap.Width) / Convert.ToDouble(bitmap.Height);
       if (ratio >= (Convert.ToDouble(MaximumSize.Width) / Convert.ToDouble(MaximumSize.Height)))
       {
-         size = new Size(MaximumSize.Width, Convert.ToInt32(((double)MaximumSize.Width) / ratio));
+         size = new Size(MaximumSize.Width, Convert.ToInt32(MaximumSize.Width / ratio));
       }
       else
       {
-         size = new Size(Convert.ToInt32(((double)MaximumSize.Height) * ratio), MaximumSize.Height);
+         size = new Size(Convert.ToInt32(MaximumSize.Height * ratio), MaximumSize.Height);
       }
 
       return size;
@@ -212,9 +211,9 @@ public class DPFShowImageForm : Form
       }
       else
       {
-         Opacity = (Opacity + fadeInStep);
+         Opacity += fadeInStep;
 
-         if ((Opacity >= 1 | (hiding != false)))
+         if ((Opacity >= 1) || hiding)
          {
             fadeInTimer.Stop();
          }
@@ -235,7 +234,7 @@ public class DPFShowImageForm : Form
       }
       if (Opacity > 0)
       {
-         Opacity = (Opacity - fadeOutStep);
+         Opacity -= fadeOutStep;
       }
       if (hiding)
       {
@@ -274,19 +273,19 @@ public class DPFShowImageForm : Form
       Size formSize = this.Size;
       switch (corner)
       {
-         case (ScreenCorner.BottomRight):
+         case ScreenCorner.BottomRight:
             Point bottomRight = new Point((workingArea.Width + (workingArea.X - formSize.Width)), (workingArea.Height + (workingArea.Y - formSize.Height)));
             Location = bottomRight;
             break;
-         case (ScreenCorner.TopRight):
+         case ScreenCorner.TopRight:
             Point topRight = new Point((workingArea.Width + (workingArea.X - formSize.Width)), workingArea.Y);
             Location = topRight;
             break;
-         case (ScreenCorner.TopLeft):
+         case ScreenCorner.TopLeft:
             Point topLeft = new Point(workingArea.X, workingArea.Y);
             Location = topLeft;
             break;
-         case (ScreenCorner.BottomLeft):
+         case ScreenCorner.BottomLeft:
             Point bottomLeft = new Point(workingArea.X, (workingArea.Height + (workingArea.Y - formSize.Height)));
             Location = bottomLeft;
             break;
@@ -335,7 +334,7 @@ public class DPFShowImageForm : Form
 
    public long GetFadeOutDuration()
    {
-      return System.Convert.ToInt64(((double)fadeOutTimer.Interval) / (fadeOutStep * 1000));
+      return Convert.ToInt64(fadeOutTimer.Interval / (fadeOutStep * 1000));
    }
 
    public void HideImage()
@@ -381,8 +380,8 @@ public class DPFShowImageForm : Form
 
    public double GetFadeDuration()
    {
-      double fadeInDuration = ((double)fadeInTimer.Interval) / (fadeInStep * 1000);
-      return (fadeInDuration + (((double)fadeOutTimer.Interval) / (fadeOutStep * 1000)));
+      double fadeInDuration = fadeInTimer.Interval / (fadeInStep * 1000);
+      return fadeInDuration + fadeOutTimer.Interval / (fadeOutStep * 1000);
    }
 
    public void SetMaximumImageSize(Size value)
